@@ -119,10 +119,11 @@ public class MyMenuManager : MonoBehaviour
         public int maxbrake;
 
         /// <summary>
-        /// Only power, nitro and brake are set here; the name argument is not stored.
+        /// Sets the name and the starting power, nitro and brake.
         /// </summary>
         public MyCar(string nam, int pow, int nit, int br)
         {
+            name = nam;
             power = pow;
             nitro = nit;
             brake = br;
@@ -171,16 +172,17 @@ public class MyMenuManager : MonoBehaviour
         // panel.
         username = PlayerPrefs.GetString("username", "user");
 
-        if (username == "user")
-        {
-            ChangeMyName();
-        }
-
         mainPanel.usernametext.text = "Hello " + username;
 
         // Switching to status 1 also runs SettingWarmUp, which applies the saved audio, quality
         // and control settings.
         SwitchStatus(1);       
+        // Opened after SwitchStatus(1), which hides the nickname panel.
+        if (username == "user")
+        {
+            ChangeMyName();
+        }
+
         // Defaults to car 0 when no car has been saved.
         currentCar = PlayerPrefs.GetInt("CurrentCar");
         carHolder.cars[currentCar].prefab.SetActive(true);
