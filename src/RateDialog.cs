@@ -18,12 +18,14 @@ public class RateDialog : MonoBehaviour
 
         RatePanel.SetActive(false);
 
-        // From the second open on, the panel shows while no choice has been made.
+        // From the second open on, the panel shows while no choice has been made; the counter is
+        // held at 2 meanwhile, so a later "no" or "later" still reaches the tenth or fourth open.
         if (PlayerPrefs.GetInt("RateNumber", 0) >= 1)
         {
             if (PlayerPrefs.GetInt("RateDialog", 0) == 0)
             {
                 RatePanel.SetActive(true);
+                number = 1;
             }
 
         }
